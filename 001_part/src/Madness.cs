@@ -109,9 +109,9 @@ public class Madness : MonoBehaviour {
 		extremePoints = new Vector2(cam.ScreenToWorldPoint(Vector2.zero).x,
 		                            cam.ScreenToWorldPoint(new Vector2((int)Screen.width, 0)).x);
 		timeInfo.transform.position = cam.ScreenToWorldPoint (new Vector2(Screen.width * 0.03f, Screen.height * 0.008f));
-		var temp = -2.0F;
+		var temp1 = -2.0F;
 		var temp3 = timeInfo.transform.position;
-		temp3.z = temp;
+		temp3.z = temp1;
 		timeInfo.transform.position = temp3;
 		timeScore = Base64.Encode ("0");
 
