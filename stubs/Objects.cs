@@ -64,6 +64,7 @@ namespace UnityEngine {
 		}
 
 		public T GetComponent<T>() where T : Component { return components.OfType<T>().FirstOrDefault(); }
+		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().ToArray(); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 

@@ -106,6 +106,7 @@ public class Arcade : MonoBehaviour
 					if(tiltUpper.color.a == 0 && tiltLower.color.a == 0 && collectCoins.color.a == 1)
 					{
 						paused = false;
+						tutorial = false;
 						Destroy(go);
 						calibrateAccelerometer();
 					}

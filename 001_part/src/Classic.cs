@@ -88,6 +88,7 @@ public class Classic : MonoBehaviour
             if(tiltLower.color.a == 0)
             {
               paused = false;
+              tutorial = false;
               Destroy((scored__tutorial));
               calibrateAccelerometer();
             }

@@ -64,6 +64,7 @@ public class Madness : MonoBehaviour {
 
 			nextBttn.GetComponent<Button>().onClick.AddListener (() => {
 				paused = false;
+				tutorial = false;
 				Destroy(tutorialObject);
 				// Calibrating on Next makes neutral tilt the way the phone is held after reading
 				// the tutorial.
