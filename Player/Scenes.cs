@@ -1,7 +1,10 @@
 // The engine's scenes, built in code: each level's objects with no more than the scripts find or
 // use, their inspector fields filled as the editor would. Art is blank: renderers carry a size and
 // a colour. Sizes and places fit a 480 x 800 portrait screen seen by an orthographic camera of
-// half-height 5 (the world is 6 wide and 10 high).
+// half-height 5 (the world is 6 wide and 10 high). The menu's OldAd asks the ad server stand-in,
+// the answer file stubs/ad-server.txt, or the address that the AD_SERVER environment variable gives.
+using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -36,6 +39,12 @@ public static class Scenes {
 		script.back = Button("Back", modes, 3, -2);
 		script.slideSound = Make("SlideSound", null, 0, 0).AddComponent<AudioSource>();
 		Make("LeaderboardAPI", null, 0, 0).AddComponent<LeaderboardAPI>();
+		var oldAd = Make("OldAd", null, 0, 0).AddComponent<OldAd>();
+		oldAd.adServer = Environment.GetEnvironmentVariable("AD_SERVER") ?? new Uri(Path.Combine(AppContext.BaseDirectory, "ad-server.txt")).AbsoluteUri;
+		oldAd.tapfortap = Prefab("TapForTap");
+		oldAd.chartboost = Chartboost();
+		oldAd.chartboostAPI = Prefab("ChartboostAPI");
+		oldAd.admob = Prefab("AdMob");
 	}
 
 	static void Mode(int level) {
@@ -53,9 +62,9 @@ public static class Scenes {
 		var body = ball.gameObject.AddComponent<Rigidbody2D>();
 		ball.gameObject.AddComponent<CollisionBouncing>();
 		var ballScript = level == 3 ? ball.gameObject.AddComponent<ArcadeBallCollision>() : (MonoBehaviour)ball.gameObject.AddComponent<BallCollision>();
-		var kick = Sound("Kick", 0.3f);
+		var kick = Prefab("Kick").AddComponent<AudioSource>();
+		kick.clip = new AudioClip { length = 0.3f };
 		kick.playOnAwake = true;
-		Engine.Prefab(kick.gameObject);
 		var coin = level == 3 ? Sprite("Coin", null, 0, 0, 0.4f, 0.4f) : null;
 		Fill(ballScript, "ball", body, "cam", cam, "glow", Sprite("Glow", null, 0, -4.5f, 6, 1, 0),
 			"sparks", Make("Sparks", null, 0, -3.4f).AddComponent<ParticleSystem>(), "sparksright", Make("SparksRight", null, 0, -3.4f).AddComponent<ParticleSystem>(),
@@ -76,11 +85,11 @@ public static class Scenes {
 			Sprite("TestCoin", phone, 0.3f, 1.5f, 0.2f, 0.2f, 0);
 			Sprite("TestBall", phone, -0.3f, 1.5f, 0.2f, 0.2f, 0);
 		}
-		var particles = Make("HighScoreParticles", null, 0, 0).AddComponent<ParticleSystem>();
-		Engine.Prefab(particles.gameObject);
-		var adSystem = Make("AdSystem", null, 0, 0);
-		adSystem.AddComponent<Ad>();
-		Engine.Prefab(adSystem);
+		var particles = Prefab("HighScoreParticles").AddComponent<ParticleSystem>();
+		var adSystem = Prefab("AdSystem");
+		var ad = adSystem.AddComponent<Ad>();
+		ad.chartboost = Chartboost();
+		ad.chartboostAPI = Prefab("ChartboostAPI");
 
 		var info = Text(level == 3 ? "Score" : "Time", null, 0, 0);
 		Fill(script, "cam", cam, "block", block.transform, "smaller", smaller.transform, "ball", ball.transform, "timeInfo", info, "scoreInfo", info,
@@ -94,6 +103,19 @@ public static class Scenes {
 
 	static Camera Camera() {
 		return Make("Main Camera", null, 0, 0, -10).AddComponent<Camera>();
+	}
+
+	/// <summary>An object that only Instantiate copies.</summary>
+	static GameObject Prefab(string name) {
+		var go = Make(name, null, 0, 0);
+		Engine.Prefab(go);
+		return go;
+	}
+
+	static GameObject Chartboost() {
+		var chartboost = Prefab("Chartboost");
+		chartboost.AddComponent<ChartboostManager>();
+		return chartboost;
 	}
 
 	static GameObject Make(string name, GameObject parent, float x, float y, float z = 0) {

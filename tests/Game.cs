@@ -13,6 +13,7 @@ public abstract class Game : IDisposable {
 
 	protected Game() {
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
+		Environment.SetEnvironmentVariable("AD_SERVER", null);
 		Console.SetOut(output);
 		Program.Start();
 	}

@@ -34,6 +34,8 @@ public class Ad : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void Show( bool canShow )
 	{
+		// The ad object outlives the replay's reload, so the count goes on.
+		UnityEngine.Object.DontDestroyOnLoad(gameObject);
 		called++;
 		if (canAd && canShow != false && called>=2 )
 		{

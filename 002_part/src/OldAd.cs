@@ -14,10 +14,20 @@ public class OldAd : UnityEngine.MonoBehaviour
 	public UnityEngine.GameObject admob;
 	public byte called;
 	public UnityEngine.GameObject adPlugObj;
+	public string adServer;
 	
 	public OldAd()
 	{
 		canAd = true;
+	}
+	
+	/// <summary>
+	/// Opens the request for today's ad decision at the ad server's address.
+	/// </summary>
+	public virtual void Start()
+	{
+		www = new UnityEngine.WWW(adServer);
+		searchAd = true;
 	}
 	
 	/// <summary>
