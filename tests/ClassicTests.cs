@@ -140,6 +140,12 @@ public class ClassicTests : Game {
 		Assert.Equal(1, PlayerPrefs.GetInt("Sound"));
 		Assert.Equal(y, At("SoundOn").position.y, 4);
 		Assert.Equal(9, At("SoundOff").position.y, 4);
+		// A start with sound off shows the off button in the on button's place.
+		PlayerPrefs.SetInt("Sound", 0);
+		Restart();
+		Play("Classic");
+		Assert.Equal(9, At("SoundOn").position.y, 4);
+		Assert.Equal(3.57f, At("SoundOff").position.y, 4);
 	}
 
 	[Fact]
