@@ -25,8 +25,6 @@ public static class Program {
 	public static void Start() {
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Engine.Reset();
-		Screen.width = 480;
-		Screen.height = 800;
 		Engine.BuildLevel = Scenes.Build;
 		Engine.Load(0);
 	}

@@ -98,7 +98,7 @@ public static class Scenes {
 			"pause", Button("Pause", null, 2.6f, 4.6f), "back", Button("Back", pauseMenu, -0.8f, 3.57f), "pieceMenu", pauseMenu.transform,
 			"tiltLower", level == 2 ? null : Text("TiltLower", tutorial, -1, 1), "tiltUpper", level == 2 ? null : Text("TiltUpper", tutorial, -1, 2, 0),
 			"collectCoins", level == 3 ? Text("CollectCoins", tutorial, -1, 3, 0) : null, "nextBttn", Button("Next", tutorial, 0, 0),
-			"highScoreParticles", particles, "paperStamp", Sound("Stamp", 1), "adSystem", adSystem, "coin", coin == null ? null : coin.gameObject);
+			"highScoreParticles", particles, "paperStamp", Make("Stamp", null, 0, 0).AddComponent<AudioSource>(), "adSystem", adSystem, "coin", coin == null ? null : coin.gameObject);
 	}
 
 	static Camera Camera() {
@@ -140,12 +140,6 @@ public static class Scenes {
 		var text = Make(name, parent, x, y, -4).AddComponent<Text>();
 		text.color = new Color(1, 1, 1, alpha);
 		return text;
-	}
-
-	static AudioSource Sound(string name, float length) {
-		var sound = Make(name, null, 0, 0).AddComponent<AudioSource>();
-		sound.clip = new AudioClip { length = length };
-		return sound;
 	}
 
 	/// <summary>Fills each named inspector field that the script has and the value fits.</summary>

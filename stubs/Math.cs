@@ -146,7 +146,5 @@ namespace UnityEngine {
 
 	public struct Bounds {
 		public Vector3 center, size;
-		public Vector3 min { get { return center - size / 2; } }
-		public Vector3 max { get { return center + size / 2; } }
 	}
 }
