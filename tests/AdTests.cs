@@ -13,7 +13,8 @@ public class AdTests : Game {
 		if(text != null) File.WriteAllText(answer, text);
 		Environment.SetEnvironmentVariable("AD_SERVER", new Uri(answer).AbsoluteUri);
 		Restart();
-		for(int i = 0; i < 400 && !PlayerPrefs.HasKey("UnityReference"); i++) {
+		Run("frames 1");
+		for(int i = 0; i < 400 && Get<OldAd>("OldAd").searchAd; i++) {
 			Run("frames 1");
 			Thread.Sleep(5);
 		}
@@ -25,7 +26,7 @@ public class AdTests : Game {
 
 	[Theory]
 	[InlineData("bCu@&0", "2", null)]
-	[InlineData("bCu@&34", "3ok", "ChartboostActuManager")]
+	[InlineData("bCu@&3", "3ok", "ChartboostActuManager")]
 	[InlineData("bCu@&4", "4ok", "AdmobActuManager")]
 	public void TheAdServerAnswerIsStoredForTodayAndItsNetworkCreated(string text, string decision, string manager) {
 		Assert.Equal(decision, Decision(text));
@@ -33,6 +34,13 @@ public class AdTests : Game {
 		foreach(var name in new[] { "TapForTapActuManager", "ChartboostActuManager", "AdmobActuManager" })
 			Assert.Equal(name == manager, GameObject.Find(name) != null);
 		Assert.Contains(today + decision, Run("key UpArrow", "frames 1"));
+	}
+
+	[Fact]
+	public void TheLastListedNetworkCanBePicked() {
+		string decision = "";
+		for(int i = 0; i < 40 && decision != "4ok"; i++) decision = Decision("bCu@&34");
+		Assert.Equal("4ok", decision);
 	}
 
 	[Theory]
@@ -52,7 +60,7 @@ public class AdTests : Game {
 
 	[Fact]
 	public void TheFirstReplayReplaysThenAnAllowedAdShowsAndClosingItReplays() {
-		Decision("bCu@&34");
+		Decision("bCu@&3");
 		Play("Arcade");
 		Assert.Contains("Level 3 loaded", GameOverAndReplay());
 		Assert.Contains(today + "3ok", Run("key Space", "frames 1"));
@@ -65,7 +73,7 @@ public class AdTests : Game {
 
 	[Fact]
 	public void BackingOutOfTheAdDoesNotReplayAndTurnsAdsOffForToday() {
-		Decision("bCu@&34");
+		Decision("bCu@&3");
 		Play("Madness");
 		GameOverAndReplay();
 		Assert.Contains("Chartboost: an ad shows", GameOverAndReplay());

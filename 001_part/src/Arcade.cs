@@ -650,7 +650,7 @@ public class Arcade : MonoBehaviour
 				{
 					paused = true;
 					cam.GetComponent<Vignetting>().enabled = true;
-					Screen.sleepTimeout = SleepTimeout.NeverSleep;
+					Screen.sleepTimeout = SleepTimeout.SystemSetting;
 				}
 			}
 		}

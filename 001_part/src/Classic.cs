@@ -581,7 +581,7 @@ public class Classic : MonoBehaviour
       {
         paused = true;
         (cam).GetComponent<Vignetting>().enabled = true;
-        Screen.sleepTimeout = SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.SystemSetting;
       }
     }
   }

@@ -47,8 +47,8 @@ public class OldAd : UnityEngine.MonoBehaviour
 			if (www.error == null)
 			{
 				// The answer must start with a 5-character marker. A response shorter than 5
-				// characters makes Substring throw.
-				if (www.text.Substring(0,5) == "bCu@&")
+				// characters has no marker.
+				if (www.text.Length >= 5 && www.text.Substring(0,5) == "bCu@&")
 				{
 					txt = www.text.Substring(5);
 					
@@ -69,9 +69,9 @@ public class OldAd : UnityEngine.MonoBehaviour
 						}
 						else
 						{
-							// The upper bound is exclusive, so the last character is never picked.
-							// For example, with "234" only index 0 or 1 is drawn, giving 2 or 3.
-							rand = (byte)Char.GetNumericValue(txt[(int)UnityEngine.Mathf.Round(UnityEngine.Random.Range(0,txt.Length-1))]);
+							// The upper bound is exclusive, so any index of the list can be drawn.
+							// For example, "234" gives 2, 3 or 4.
+							rand = (byte)Char.GetNumericValue(txt[(int)UnityEngine.Mathf.Round(UnityEngine.Random.Range(0,txt.Length))]);
 							searchAd = false;
 							UnityEngine.PlayerPrefs.SetString("UnityReference", Base64.Encode(RuntimeServices.op_Addition(RuntimeServices.op_Addition(System.DateTime.Today.ToString("dd-MM-yy") , rand), "ok")));
 							UnityEngine.PlayerPrefs.Save();
@@ -117,8 +117,8 @@ public class OldAd : UnityEngine.MonoBehaviour
 				}
 				else
 				{
-					// A reply without the marker is treated like a successful reply and gets a
-					// random network.
+					// A reply without the marker, or shorter than it, is treated like a successful
+					// reply and gets a random network.
 					rand = (byte)UnityEngine.Mathf.Round(UnityEngine.Random.Range(2, 4));
 					searchAd = false;
 					UnityEngine.PlayerPrefs.SetString("UnityReference", Base64.Encode(RuntimeServices.op_Addition(RuntimeServices.op_Addition(System.DateTime.Today.ToString("dd-MM-yy") , rand), "ok")));
